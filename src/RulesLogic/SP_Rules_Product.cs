@@ -1,0 +1,396 @@
+namespace Selnotec.SalePromotion.RulesLogic
+{
+    using System;
+    using System.Collections;
+    using System.Data;
+    using Selnotec.SalePromotion.Datas.DataLayer.DataClasses;
+    using Selnotec.SalePromotion.Datas.Proc;
+    using Selnotec.SalePromotion.StaticClass;
+
+    internal class Sp_Rules_Product
+    {
+        /// <summary>
+        /// Rewrites ProductID in place for each product whose clothing code has a match. Each
+        /// matched row is removed, so a code listed twice maps only once per returned row.
+        /// </summary>
+        internal static void ChangeClothesCode2ProductCode(ref Product[] prolist)
+        {
+            string str = "";
+            foreach (Product product in prolist)
+            {
+                // Each ID is quoted and its single quotes doubled, building a list such as
+                // 'A1','B''2' for the lookup.
+                str = str + "'" + (product.ProductID ?? "").Replace("'", "''") + "',";
+            }
+            str = str.TrimEnd(new char[] { ',', ' ' });
+            DataTable productCode = Select.GetProductCode(str);
+            if ((productCode != null) && (productCode.Rows.Count != 0))
+            {
+                for (int i = 0; i < prolist.Length; i++)
+                {
+                    for (int j = 0; j < productCode.Rows.Count; j++)
+                    {
+                        if (productCode.Rows[j]["ClothesCode"].ToString() == prolist[i].ProductID)
+                        {
+                            prolist[i].ProductID = productCode.Rows[j]["ProductCode"].ToString();
+                            // Removing the matched row stops it from mapping a second product; the
+                            // break then skips the shifted index.
+                            productCode.Rows.RemoveAt(j);
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns clones, so the caller's array keeps its clothing codes. Slots after the first
+        /// null element stay null in the result.
+        /// </summary>
+        internal static Product[] ChangeClothesCode2ProductCode(Product[] proListIn)
+        {
+            if (proListIn == null)
+                return null;
+            Product[] proListOut = new Product[proListIn.Length];
+            string str = "";
+            foreach (Product product in proListIn)
+            {
+                // A null element ends the list here, so later products never enter the lookup
+                // string.
+                if (product == null)
+                    break;
+                str = str + "'" + (product.ProductID ?? "").Replace("'", "''") + "',";
+            }
+            str = str.TrimEnd(new char[] { ',', ' ' });
+            DataTable productCode = Select.GetProductCode(str);
+            for (int i = 0; i < proListIn.Length; i++)
+            {
+                if (proListIn[i] == null)
+                    break;
+                proListOut[i] = (Product)proListIn[i].Clone();
+                // Throws if the lookup returns a null table, unlike the in-place overload, which
+                // checks for null.
+                for (int j = 0; j < productCode.Rows.Count; j++)
+                {
+                    if (productCode.Rows[j]["ClothesCode"].ToString() == proListOut[i].ProductID)
+                    {
+                        proListOut[i].ProductID = productCode.Rows[j]["ProductCode"].ToString();
+                        proListOut[i].ProductCode = productCode.Rows[j]["ProductCode"].ToString();
+                        productCode.Rows.RemoveAt(j);
+                        break;
+                    }
+                }
+            }
+            return proListOut;
+        }
+
+        /// <summary>
+        /// Same as the Product overload but for largess items, setting both ProductID and
+        /// ProductCode on the clones.
+        /// </summary>
+        internal static Product_Largess[] ChangeClothesCode2ProductCode(Product_Largess[] proLaList)
+        {
+            if (proLaList == null)
+            {
+                return null;
+            }
+            Product_Largess[] product_LargessArray = new Product_Largess[proLaList.Length];
+            string str = "";
+            try
+            {
+                foreach (Product_Largess product_Largess in proLaList)
+                {
+                    if (product_Largess == null)
+                    {
+                        break;
+                    }
+                    str = str + "'" + (product_Largess.ProductID ?? "").Replace("'", "''") + "',";
+                }
+            }
+            catch (NullReferenceException e)
+            {
+                throw new Exception("proLaList数组元素有空值!");
+            }
+            str = str.TrimEnd(new char[] { ',', ' ' });
+            DataTable productCode = Select.GetProductCode(str);
+            try
+            {
+                for (int j = 0; j < proLaList.Length; j++)
+                {
+                    if (proLaList[j] == null)
+                    {
+                        break;
+                    }
+                    product_LargessArray[j] = (Product_Largess)proLaList[j].Clone();
+                    for (int i = 0; i < productCode.Rows.Count; i++)
+                    {
+                        if (productCode.Rows[i]["ClothesCode"].ToString() == product_LargessArray[j].ProductID)
+                        {
+                            product_LargessArray[j].ProductID = productCode.Rows[i]["ProductCode"].ToString();
+                            product_LargessArray[j].ProductCode = productCode.Rows[i]["ProductCode"].ToString();
+                            productCode.Rows.RemoveAt(i);
+                            break;
+                        }
+                    }
+                }
+            }
+            catch (NullReferenceException e)
+            {
+                throw new Exception("proLaList数组元素有空值!");
+            }
+            return product_LargessArray;
+        }
+
+        internal static bool Products_Check_Inno(Product[] prolist, SP_Rules_Incl_Product[] inpros, SP_Rules_InclNo_Product[] innopros)
+        {
+            return Products_Check_Inno(prolist, inpros, innopros, 1);
+        }
+
+        internal static bool Products_Check_Inno(Product[] prolist, SP_Rules_Incl_Product[] inpros, SP_Rules_InclNo_Product[] innopros, int LagInt)
+        {
+            bool flag = false;
+            if ((inpros != null) && (inpros.Length > 0))
+            {
+                // Any supplied multiplier is overridden here, so the threshold is never scaled
+                // when include rules exist.
+                LagInt = 1;
+                Product[] productArray = Products_Del_Inno(prolist, inpros, innopros);
+                ArrayList list = new ArrayList();
+                for (int j = 0; j < inpros.Length; j++)
+                {
+                    SP_Rules_Incl_Product[] product2Array1 = new SP_Rules_Incl_Product[1];
+                    product2Array1[0] = inpros[j];
+                    // Each include rule gets its own filtered list, so each rule's thresholds are
+                    // checked against only its matching products.
+                    Product[] items = Products_Del_Inno(productArray, product2Array1, null);
+                    list.Add(items);
+                }
+                // IsAnd on the first rule decides the mode for all: 0 means any one rule meeting
+                // both money and quantity passes.
+                if (inpros[0].IsAnd == 0)
+                {
+                    for (int i = 0; i < inpros.Length; i = i + 1)
+                    {
+                        Product[] productArray3 = (Product[])list[i];
+                        SelectedProductCount count = new SelectedProductCount(productArray3);
+                        if ((count.P1_Money >= inpros[i].F_Money) && (count.P1_Qty >= inpros[i].F_Qty))
+                        {
+                            return true;
+                        }
+                    }
+                    return flag;
+                }
+                flag = true;
+                for (int k = 0; k < inpros.Length; k++)
+                {
+                    Product[] productArray2 = (Product[])list[k];
+                    SelectedProductCount count2 = new SelectedProductCount(productArray2);
+                    // In the AND mode a rule fails only when both money and quantity fall short,
+                    // so meeting either one is enough for that rule.
+                    if ((count2.P1_Money < (inpros[k].F_Money * LagInt)) && (count2.P1_Qty < (inpros[k].F_Qty * LagInt)))
+                    {
+                        return false;
+                    }
+                }
+            }
+            else
+            {
+                // With no include rules every cart qualifies.
+                return true;
+            }
+            return flag;
+        }
+
+        /// <summary>
+        /// Returns null rather than an empty array for a null or empty list.
+        /// </summary>
+        internal static Product[] Products_ArrayToObj(ArrayList al)
+        {
+            Product[] productArray = null;
+            if ((al != null) && (al.Count > 0))
+            {
+                productArray = new Product[al.Count];
+                for (int i = 0; i < al.Count; i = i + 1)
+                {
+                    productArray[i] = (Product)al[i];
+                }
+            }
+            return productArray;
+        }
+
+        /// <summary>
+        /// Drops products whose ID starts with any excluded prefix (case-insensitive), then keeps
+        /// only those starting with some included prefix; e.g. include "AB" keeps "ab12" but not
+        /// "A1".
+        /// </summary>
+        internal static Product[] Products_Del_Inno(Product[] prolist, SP_Rules_Incl_Product[] inpros, SP_Rules_InclNo_Product[] innopros)
+        {
+            int num2;
+            ArrayList list = Products_ObjToArray(prolist);
+            if ((innopros != null) && (innopros.Length > 0))
+            {
+                for (int num = 0; num < innopros.Length; num = num + 1)
+                {
+                    for (num2 = 0; num2 < list.Count; num2 = num2 + 1)
+                    {
+                        Product product = (Product)list[num2];
+                        if (product.ProductID.Length >= innopros[num].ProductID.Length)
+                        {
+                            if (innopros[num].ProductID.ToLower() == product.ProductID.Substring(0, innopros[num].ProductID.Length).ToLower())
+                            {
+                                list.RemoveAt(num2);
+                                // Step back so the item shifted into this index is still checked.
+                                num2--;
+                            }
+                        }
+                    }
+                }
+            }
+            if ((inpros != null) && (inpros.Length > 0))
+            {
+                for (int i = 0; i < list.Count; i = i + 1)
+                {
+                    Product product2 = (Product)list[i];
+                    bool flag = false;
+                    for (num2 = 0; num2 < inpros.Length; num2 = num2 + 1)
+                    {
+                        if (product2.ProductID.Length >= inpros[num2].ProductID.Length)
+                        {
+                            if (inpros[num2].ProductID.ToLower() == product2.ProductID.Substring(0, inpros[num2].ProductID.Length).ToLower())
+                            {
+                                flag = true;
+                                break;
+                            }
+                        }
+                    }
+                    if (!flag)
+                    {
+                        list.RemoveAt(i);
+                        i--;
+                    }
+                }
+            }
+            return Products_ArrayToObj(list);
+        }
+
+        /// <summary>
+        /// Uses up the rule's thresholds, multiplied by the chosen largess count (at least 1),
+        /// across the filtered products in order; b turns false if any quantity or money is left.
+        /// </summary>
+        internal static Return_Products_Check Products_Del_Use(SP_Rules rule, Product[] prolist, Product_Largess[] prolaList)
+        {
+            Return_Products_Check check = new Return_Products_Check();
+            if ((rule != null) && (prolist != null))
+            {
+                int num = SP_Rules_Largess.getSelectLargessInt(prolaList, rule.RulesID);
+                if (num <= 0)
+                {
+                    num = 1;
+                }
+                // E.g. F_Qty 2 with a count of 3 means 6 units must be used up.
+                int curQty = rule.F_Qty * num;
+                float curMoney = rule.F_Money * num;
+                SP_Rules_Incl_Product[] inpros = Select_In_ReObj(rule.RulesID);
+                SP_Rules_InclNo_Product[] innopros = Select_InNo_ReObj(rule.RulesID);
+                check.pros = Products_Del_Inno(prolist, inpros, innopros);
+                if ((check.pros != null) && (check.pros.Length > 0))
+                {
+                    ArrayList list = Products_ObjToArray(check.pros);
+                    // Stops as soon as both quantity and money are used up, leaving later products
+                    // untouched.
+                    for (int i = 0; (i < list.Count) && ((curQty > 0) || (curMoney > 0f)); i = i + 1)
+                    {
+                        Product product = (Product)list[i];
+                        if (curQty > 0)
+                        {
+                            curQty -= product.Add_Desc_Qty(curQty);
+                        }
+                        if (curMoney > 0f)
+                        {
+                            curMoney -= product.Add_Desc_Money(curMoney);
+                        }
+                        // Fully used products leave the list; the others stay with their reduced
+                        // amounts.
+                        if (product.isDel())
+                        {
+                            list.RemoveAt(i);
+                            i--;
+                        }
+                        else
+                        {
+                            list[i] = product;
+                        }
+                    }
+                    check.pros = Products_ArrayToObj(list);
+                }
+                if ((curQty > 0) || (curMoney > 0f))
+                {
+                    check.b = false;
+                }
+            }
+            return check;
+        }
+
+        internal static ArrayList Products_ObjToArray(Product[] prolist)
+        {
+            ArrayList list = new ArrayList();
+            if ((prolist != null) && (prolist.Length > 0))
+            {
+                for (int i = 0; i < prolist.Length; i = i + 1)
+                {
+                    list.Add(prolist[i]);
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// Same query as Select_In_V3_1.
+        /// </summary>
+        internal static DataTable Select_In(int RulesID)
+        {
+            return Select.Select_In_V3_1(RulesID);
+        }
+
+        internal static DataTable Select_In_V3_1(int RulesID)
+        {
+            return Select.Select_In_V3_1(RulesID);
+        }
+
+        internal static SP_Rules_Incl_Product[] Select_In_ReObj(int RulesID)
+        {
+            SP_Rules_Incl_Product[] product_InclArray = null;
+            DataTable table = Select_In_V3_1(RulesID);
+            if ((table != null) && (table.Rows.Count > 0))
+            {
+                product_InclArray = new SP_Rules_Incl_Product[table.Rows.Count];
+                for (int i = 0; i < table.Rows.Count; i = i + 1)
+                {
+                    product_InclArray[i] = new SP_Rules_Incl_Product(table.Rows[i]);
+                }
+            }
+            return product_InclArray;
+        }
+
+        internal static DataTable Select_InNo(int RulesID)
+        {
+            // RulesID is an int, so the filter text is always a number.
+            return Selnotec.SalePromotion.Datas.DataLayer.DBOper.SP_Rules_InclNo_Product.Select("RulesID=" + RulesID);
+        }
+
+        internal static SP_Rules_InclNo_Product[] Select_InNo_ReObj(int RulesID)
+        {
+            SP_Rules_InclNo_Product[] product_InclNoArray = null;
+            DataTable table = Select_InNo(RulesID);
+            if ((table != null) && (table.Rows.Count > 0))
+            {
+                product_InclNoArray = new SP_Rules_InclNo_Product[table.Rows.Count];
+                for (int i = 0; i < table.Rows.Count; i = i + 1)
+                {
+                    product_InclNoArray[i] = new SP_Rules_InclNo_Product(table.Rows[i]);
+                }
+            }
+            return product_InclNoArray;
+        }
+    }
+}
