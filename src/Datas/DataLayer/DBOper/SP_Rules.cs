@@ -62,7 +62,7 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			{
 				sql+= " Order by "+Sort;
 			}
-			Selnotec.PMethod.Sql.SqlConn ql=new Selnotec.PMethod.Sql.SqlConn(Selnotec.SalePromotion.Datas.DataLayer.Config.getDBString());
+			Selnotec.PMethod.Sql.SqlConn ql=new Selnotec.PMethod.Sql.SqlConn(Selnotec.SalePromotion.Config.getDBString());
 			dt=ql.sqlExecute(sql);
 			return dt;
         }

@@ -2,7 +2,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Selnotec.SalePromotion;
 using Selnotec.SalePromotion.Datas.DataLayer.DataClasses;
-using Selnotec.SalePromotion.Datas.DataCommon;
 using Selnotec.PMethod;
 using Selnotec.PMethod.Sql;
 using Selnotec.SqlProc.Parameter;

@@ -12,13 +12,16 @@ namespace Selnotec.SalePromotion.Datas.Proc.Parameter
     {
         /// <summary>
         /// Set from SP_Main.IsFromNet, where 1 and 2 are the two network sources described there.
+        /// 是否从网站下单 0-不是 1-是
         /// </summary>
         public int FromNet;
         /// <summary>
         /// 相应的订单时间
+        /// 下单日期
         /// </summary>
         public DateTime orderdate;
         /// <summary>
+        /// 会员等级ID
         /// 会根据UserLevelID来相应的计算出用户所属的等级
         /// </summary>
         public int UserLevelID;
