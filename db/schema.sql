@@ -59,3 +59,42 @@ CREATE TABLE Clothes (
     ClothesCode varchar(50) PRIMARY KEY,
     ProductCode varchar(50) NOT NULL
 );
+
+-- The stored procedures, as functions of the same names; their parameters come in the order that
+-- Datas/Proc/Select.cs adds them. The rule rows carry LargessCount, the rule's number of gift rows.
+CREATE VIEW SP_Rules_LargessCount AS
+    SELECT r.*, (SELECT count(*) FROM SP_Rules_Largess l WHERE l.RulesID = r.RulesID)::integer AS LargessCount
+    FROM SP_Rules r;
+
+-- The enabled rules of a channel in which the product may take part: no excluded prefix of the
+-- rule starts it, and the rule has no included prefixes or one that starts it (without case).
+CREATE FUNCTION Select_Product_Rules(p_ProductID text, p_FromNet integer)
+RETURNS SETOF SP_Rules_LargessCount LANGUAGE sql STABLE AS $$
+    SELECT r.* FROM SP_Rules_LargessCount r
+    WHERE r.Enabled = 1 AND r.IsNet = p_FromNet
+      AND NOT EXISTS (SELECT 1 FROM SP_Rules_InclNo_Product n WHERE n.RulesID = r.RulesID
+                      AND lower(left(p_ProductID, length(n.ProductID))) = lower(n.ProductID))
+      AND (NOT EXISTS (SELECT 1 FROM SP_Rules_Incl_Product i WHERE i.RulesID = r.RulesID)
+           OR EXISTS (SELECT 1 FROM SP_Rules_Incl_Product i WHERE i.RulesID = r.RulesID
+                      AND lower(left(p_ProductID, length(i.ProductID))) = lower(i.ProductID)))
+$$;
+
+-- The enabled rules of a channel current at the order date ('' means now), open to the member's
+-- level, whose money and quantity thresholds the order's totals reach (P2's too when IsExt is 1).
+CREATE FUNCTION Select_RulesList_By_SelectedProduct(p_P1_Money double precision, p_P1_Qty integer,
+    p_P2_Money double precision, p_P2_Qty integer, p_UserLevelID integer, p_FromNet integer, p_orderdate text)
+RETURNS SETOF SP_Rules_LargessCount LANGUAGE sql STABLE AS $$
+    SELECT r.* FROM SP_Rules_LargessCount r
+    WHERE r.Enabled = 1 AND r.IsNet = p_FromNet
+      AND (CASE WHEN p_orderdate = '' THEN localtimestamp ELSE p_orderdate::timestamp END) BETWEEN r.B_Date AND r.E_Date
+      AND p_UserLevelID::text = ANY (string_to_array(replace(r.UserLevelIDs, ' ', ''), ','))
+      AND p_P1_Money + CASE WHEN r.IsExt = 1 THEN p_P2_Money ELSE 0 END >= coalesce(r.F_Money, 0)
+      AND p_P1_Qty + CASE WHEN r.IsExt = 1 THEN p_P2_Qty ELSE 0 END >= coalesce(r.F_Qty, 0)
+    ORDER BY r.Order_Value DESC
+$$;
+
+-- A rule's included product rows.
+CREATE FUNCTION SP_Select_Incl_Product(p_RuleID integer)
+RETURNS SETOF SP_Rules_Incl_Product LANGUAGE sql STABLE AS $$
+    SELECT * FROM SP_Rules_Incl_Product WHERE RulesID = p_RuleID
+$$;

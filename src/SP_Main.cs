@@ -345,9 +345,8 @@ namespace Selnotec.SalePromotion
 
             Product[] prolist = Sp_Rules_Product.ChangeClothesCode2ProductCode(prolistIn);
 
-            // Rules are loaded before the null check; the count comparison below relies on rules
-            // not being null.
-            SP_Rules[] rules = Sp_Rules.SelectWithParamSort(SelectedRulesIDs);
+            // Rules are loaded before the null check; no rule selected gives an empty list.
+            SP_Rules[] rules = Sp_Rules.SelectWithParamSort(SelectedRulesIDs) ?? new SP_Rules[0];
             if (proLaListIn == null)
             {
                 if (string.IsNullOrEmpty(SelectedRulesIDs))
@@ -399,6 +398,7 @@ namespace Selnotec.SalePromotion
             Product[] prolist = Sp_Rules_Product.ChangeClothesCode2ProductCode(prolistIn);
 
             ErrorInfo st = new ErrorInfo();
+            rules = rules ?? new SP_Rules[0];
             if (proLaListIn == null)
             {
                 if (rules.Length == 0)
@@ -455,9 +455,7 @@ namespace Selnotec.SalePromotion
 
                                 return st;
                             }
-                            // rules[i] is dereferenced here even though a null rule is allowed for
-                            // above.
-                            if (rules[i].IsSPDesc == 1)
+                            if (rules[i] != null && rules[i].IsSPDesc == 1)
                             {
                                 Return_Products_Check check = Sp_Rules_Product.Products_Del_Use(rules[i], proTemp, proLargess);
                                 if (check.b)
@@ -466,10 +464,9 @@ namespace Selnotec.SalePromotion
                                 }
                                 else
                                 {
-                                    // This failure does not stop the loop; a later rule's result
-                                    // overwrites st, so only the last outcome is returned.
                                     st.IsError = false;
-                                    st.StrErrorInfo = "在计算规则的时候出错：所选赠品和规则不相符";
+                                    st.StrErrorInfo = "" + rules[i].RulesName + "错误：在计算规则的时候出错：所选赠品和规则不相符";
+                                    return st;
                                 }
                             }
                         }

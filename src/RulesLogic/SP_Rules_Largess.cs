@@ -65,12 +65,12 @@ namespace Selnotec.SalePromotion.RulesLogic
         }
 
         /// <summary>
-        /// GroupInt is not used in the filter, so every row for the rule is returned.
+        /// The rule's rows of one gift group, larger Qty first.
         /// </summary>
         internal static Datas.DataLayer.DataClasses.SP_Rules_Largess[] Select(int RulesID,int GroupInt)
         {
             Datas.DataLayer.DataClasses.SP_Rules_Largess[] poClassArry = null;
-            DataTable dtLargess = Datas.DataLayer.DBOper.SP_Rules_Largess.Select("RulesID=" + RulesID + " "," Qty desc");
+            DataTable dtLargess = Datas.DataLayer.DBOper.SP_Rules_Largess.Select("RulesID=" + RulesID + " and GroupInt=" + GroupInt," Qty desc");
             if (dtLargess != null && dtLargess.Rows.Count > 0)
             {
                 poClassArry = new Datas.DataLayer.DataClasses.SP_Rules_Largess[dtLargess.Rows.Count];

@@ -185,9 +185,8 @@ namespace Selnotec.SalePromotion.RulesLogic
                 {
                     Product[] productArray2 = (Product[])list[k];
                     SelectedProductCount count2 = new SelectedProductCount(productArray2);
-                    // In the AND mode a rule fails only when both money and quantity fall short,
-                    // so meeting either one is enough for that rule.
-                    if ((count2.P1_Money < (inpros[k].F_Money * LagInt)) && (count2.P1_Qty < (inpros[k].F_Qty * LagInt)))
+                    // In the AND mode a rule fails when either money or quantity falls short.
+                    if ((count2.P1_Money < (inpros[k].F_Money * LagInt)) || (count2.P1_Qty < (inpros[k].F_Qty * LagInt)))
                     {
                         return false;
                     }

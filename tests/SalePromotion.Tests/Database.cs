@@ -17,13 +17,14 @@ namespace Selnotec.SalePromotion.Tests
         private readonly string admin;
         private readonly string name = "sp_test_" + Guid.NewGuid().ToString("N");
         private readonly TdsServer server;
+        public readonly string Pg;
 
         public Database()
         {
             admin = Environment.GetEnvironmentVariable("SALEPROMOTION_PG")
                 ?? "Host=127.0.0.1;Username=salepromotion;Password=salepromotion;Database=postgres";
             Run(admin, "CREATE DATABASE " + name);
-            string pg = new NpgsqlConnectionStringBuilder(admin) { Database = name }.ConnectionString;
+            string pg = Pg = new NpgsqlConnectionStringBuilder(admin) { Database = name }.ConnectionString;
             string dir = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "db", "schema.sql")))
             {

@@ -28,5 +28,15 @@ namespace Selnotec.SalePromotion.Tests
 
             Assert.Equal(new[] { "AB12" }, System.Array.ConvertAll(left, p => p.ProductID));
         }
+
+        [Fact]
+        public void Products_Check_Inno_with_IsAnd_needs_every_row_to_meet_both_thresholds()
+        {
+            SP_Rules_Incl_Product twoPieces = new SP_Rules_Incl_Product { ProductID = "AB", F_Qty = 2, F_Money = 0, IsAnd = 1 };
+            SP_Rules_Incl_Product[] rows = { twoPieces };
+
+            Assert.False(Sp_Rules_Product.Products_Check_Inno(new[] { Pro("AB1", 1, 100) }, rows, null));
+            Assert.True(Sp_Rules_Product.Products_Check_Inno(new[] { Pro("AB1", 2, 1) }, rows, null));
+        }
     }
 }
