@@ -565,6 +565,16 @@ namespace SqlServerStandIn
                             p.Value = b == null ? DBNull.Value : (object)encoding.GetString(b);
                             break;
                         }
+                    case 0x63:
+                    case 0x23:
+                        {
+                            Bytes(4);
+                            Bytes(5);
+                            int n = BitConverter.ToInt32(Bytes(4), 0);
+                            p.NpgsqlDbType = NpgsqlDbType.Text;
+                            p.Value = n < 0 ? DBNull.Value : (object)(type == 0x63 ? Encoding.Unicode : VarcharEncoding).GetString(Bytes(n));
+                            break;
+                        }
                     default:
                         throw new NotSupportedException("parameter type 0x" + type.ToString("X2") + " is not supported");
                 }

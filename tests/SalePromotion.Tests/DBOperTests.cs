@@ -124,5 +124,24 @@ namespace Selnotec.SalePromotion.Tests
             Assert.Equal(5, count);
             Assert.Equal(new[] { "P3", "P4" }, new[] { page.Rows[0]["ProductID"].ToString(), page.Rows[1]["ProductID"].ToString() });
         }
+
+        [Fact]
+        public void Config_takes_the_default_setting_when_the_connection_string_is_empty()
+        {
+            string conn = Config.getDBString();
+            string byDefault = conn + ";Application Name=default";
+            Environment.SetEnvironmentVariable(Selnotec.PMethod.Sql.SqlConn.Setting, byDefault);
+            Config.setDBString("");
+            try
+            {
+                Assert.Equal(byDefault, Config.getDBString());
+                Assert.NotNull(DBOper.SP_Rules.Select());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(Selnotec.PMethod.Sql.SqlConn.Setting, conn);
+                Config.setDBString(conn);
+            }
+        }
     }
 }
