@@ -171,7 +171,7 @@ namespace Selnotec.SalePromotion
                             Einfo.ErrorCode = 12;
                             Einfo.StrErrorInfo = "没有可选择的赠品！";
                         }
-                        else
+                        else if (proResultCount > 0)
                         {
                             // This is a ceiling division: with 5 gifts chosen and a set size of 2,
                             // three sets are being claimed.

@@ -17,8 +17,7 @@ namespace Selnotec.SalePromotion.RulesLogic
         /// <summary>
         /// Free-gift picks allowed: the first order gift line whose ProductID starts with a rule
         /// ProductID (case-insensitive) in the same GroupInt gives Qty divided by the rule Qty.
-        /// Integer division rounds down: 7/3 gives 2. A rule Qty of 0 would throw. No match gives
-        /// 0.
+        /// Integer division rounds down: 7/3 gives 2. A rule Qty of 0, or no match, gives 0.
         /// </summary>
         internal static int getSelectLargessInt(Product_Largess[] prolaList, int RulesID)
         {
@@ -37,7 +36,7 @@ namespace Selnotec.SalePromotion.RulesLogic
                             if(_objr[j].GroupInt == prolaList[i].GroupInt && 
                                 _objr[j].ProductID.ToLower() == prolaList[i].ProductID.Substring(0,_objr[j].ProductID.Length).ToLower())
                             {
-                                _int = prolaList[i].Qty / _objr[j].Qty;
+                                _int = _objr[j].Qty > 0 ? prolaList[i].Qty / _objr[j].Qty : 0;
                                 IsExec = false;
                                 break;
                             }

@@ -33,6 +33,9 @@ namespace Selnotec.SalePromotion.Tests
             Assert.Equal(1, DBOper.SP_Rules.Update(rule));
             rule.F_Qty = 3;
             Assert.Equal(1, DBOper.SP_Rules.Update(rule, true));
+            SP_Rules undated = new SP_Rules { RulesID = 701, Enabled = 1 };
+            Assert.Equal(1, DBOper.SP_Rules.Update(undated));
+            Assert.Equal(1, DBOper.SP_Rules.Update(undated, true));
             Assert.Equal(1, DBOper.SP_Rules.Update("Discount=0.2", "RulesID=701"));
             Assert.Equal(1, DBOper.SP_Rules.Update("RulesName=@Name", Param("@Name", SqlDbType.NVarChar, "参数"), "RulesID=701"));
             Assert.Equal(2, DBOper.SP_Rules.Update_Row("Order_Value=9", "RulesID in(701,702)", true));
@@ -42,7 +45,7 @@ namespace Selnotec.SalePromotion.Tests
             SP_Rules r702 = new SP_Rules(rows.Rows[0]), r701 = new SP_Rules(rows.Rows[1]);
             Assert.Equal(("改名", 3, 9, 0, 1), (r702.RulesName, r702.F_Qty, r702.Order_Value, r702.Enabled, r702.IsAdd));
             Assert.Equal((rule.B_Date, rule.E_Date, rule.PostDate, false), (r702.B_Date, r702.E_Date, r702.PostDate, r702.IsOptional));
-            Assert.Equal(("参数", 0.2f, 1), (r701.RulesName, r701.Discount, r701.Enabled));
+            Assert.Equal(("参数", 0.2f, 1, rule.B_Date, rule.E_Date, rule.PostDate), (r701.RulesName, r701.Discount, r701.Enabled, r701.B_Date, r701.E_Date, r701.PostDate));
             Assert.Equal(2, DBOper.SP_Rules.Delete("RulesID in(701,702)"));
             Assert.Empty(DBOper.SP_Rules.Select("RulesID=701").Rows);
         }
@@ -85,6 +88,8 @@ namespace Selnotec.SalePromotion.Tests
             Assert.True(DBOper.SP_Rules_InclNo_Product.Insert(new SP_Rules_InclNo_Product { RulesID = 731, ProductID = "X2" }, true));
             Assert.Equal(1, DBOper.SP_Rules_InclNo_Product.Update("ProductID='Y2'", "RulesID=731 and ProductID='X2'"));
             Assert.Equal(1, DBOper.SP_Rules_InclNo_Product.Update_Row("ProductID=@P", Param("@P", SqlDbType.VarChar, "Y1"), "ProductID='X1'", true));
+            Assert.Equal(1, DBOper.SP_Rules_InclNo_Product.Update(new SP_Rules_InclNo_Product { RulesID = 731, ProductID = "Y1" }));
+            Assert.Equal(2, DBOper.SP_Rules_InclNo_Product.Update(new SP_Rules_InclNo_Product { RulesID = 731 }, true));
 
             DataTable rows = DBOper.SP_Rules_InclNo_Product.Select("RulesID=731", "ProductID");
             Assert.Equal(new[] { "Y1", "Y2" }, new[] { new SP_Rules_InclNo_Product(rows.Rows[0]).ProductID, new SP_Rules_InclNo_Product(rows.Rows[1]).ProductID });

@@ -622,28 +622,34 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlSet=  "Order_Value=@Order_Value";
 			}
             DateTime B_Date = sp_rules_obj.B_Date;
-			cmd.Parameters.AddWithValue("@B_Date",sp_rules_obj.B_Date);
-			cmd.Parameters["@B_Date"].SqlDbType=SqlDbType.DateTime;
+			if(sp_rules_obj.B_Date>new DateTime(1753,1,2))
+			{
+				cmd.Parameters.AddWithValue("@B_Date",sp_rules_obj.B_Date);
+				cmd.Parameters["@B_Date"].SqlDbType=SqlDbType.DateTime;
 
-			if(sqlSet!="")
-			{
-				sqlSet+= ",B_Date=@B_Date";
-			}
-			else
-			{
-				sqlSet=  "B_Date=@B_Date";
+				if(sqlSet!="")
+				{
+					sqlSet+= ",B_Date=@B_Date";
+				}
+				else
+				{
+					sqlSet=  "B_Date=@B_Date";
+				}
 			}
             DateTime E_Date = sp_rules_obj.E_Date;
-			cmd.Parameters.AddWithValue("@E_Date",sp_rules_obj.E_Date);
-			cmd.Parameters["@E_Date"].SqlDbType=SqlDbType.DateTime;
+			if(sp_rules_obj.E_Date>new DateTime(1753,1,2))
+			{
+				cmd.Parameters.AddWithValue("@E_Date",sp_rules_obj.E_Date);
+				cmd.Parameters["@E_Date"].SqlDbType=SqlDbType.DateTime;
 
-			if(sqlSet!="")
-			{
-				sqlSet+= ",E_Date=@E_Date";
-			}
-			else
-			{
-				sqlSet=  "E_Date=@E_Date";
+				if(sqlSet!="")
+				{
+					sqlSet+= ",E_Date=@E_Date";
+				}
+				else
+				{
+					sqlSet=  "E_Date=@E_Date";
+				}
 			}
 			cmd.Parameters.AddWithValue("@IsNet",sp_rules_obj.IsNet);
 			cmd.Parameters["@IsNet"].SqlDbType=SqlDbType.Int;
@@ -712,16 +718,19 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlSet=  "Enabled=@Enabled";
 			}
             DateTime PostDate = sp_rules_obj.PostDate;
-			cmd.Parameters.AddWithValue("@PostDate",sp_rules_obj.PostDate);
-			cmd.Parameters["@PostDate"].SqlDbType=SqlDbType.DateTime;
+			if(sp_rules_obj.PostDate>new DateTime(1753,1,2))
+			{
+				cmd.Parameters.AddWithValue("@PostDate",sp_rules_obj.PostDate);
+				cmd.Parameters["@PostDate"].SqlDbType=SqlDbType.DateTime;
 
-			if(sqlSet!="")
-			{
-				sqlSet+= ",PostDate=@PostDate";
-			}
-			else
-			{
-				sqlSet=  "PostDate=@PostDate";
+				if(sqlSet!="")
+				{
+					sqlSet+= ",PostDate=@PostDate";
+				}
+				else
+				{
+					sqlSet=  "PostDate=@PostDate";
+				}
 			}
 			cmd.CommandText="Update SP_Rules Set "+sqlSet+" Where "+sqlWhere;
 			SqlConn sqlconn=new SqlConn(Config.getDBString());
@@ -831,28 +840,34 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlSet=  "Order_Value=@Order_Value";
 			}
             DateTime B_Date = sp_rules_obj.B_Date;
-			cmd.Parameters.AddWithValue("@B_Date",sp_rules_obj.B_Date);
-			cmd.Parameters["@B_Date"].SqlDbType=SqlDbType.DateTime;
+			if(sp_rules_obj.B_Date>new DateTime(1753,1,2))
+			{
+				cmd.Parameters.AddWithValue("@B_Date",sp_rules_obj.B_Date);
+				cmd.Parameters["@B_Date"].SqlDbType=SqlDbType.DateTime;
 
-			if(sqlSet!="")
-			{
-				sqlSet+= ",B_Date=@B_Date";
-			}
-			else
-			{
-				sqlSet=  "B_Date=@B_Date";
+				if(sqlSet!="")
+				{
+					sqlSet+= ",B_Date=@B_Date";
+				}
+				else
+				{
+					sqlSet=  "B_Date=@B_Date";
+				}
 			}
             DateTime E_Date = sp_rules_obj.E_Date;
-			cmd.Parameters.AddWithValue("@E_Date",sp_rules_obj.E_Date);
-			cmd.Parameters["@E_Date"].SqlDbType=SqlDbType.DateTime;
+			if(sp_rules_obj.E_Date>new DateTime(1753,1,2))
+			{
+				cmd.Parameters.AddWithValue("@E_Date",sp_rules_obj.E_Date);
+				cmd.Parameters["@E_Date"].SqlDbType=SqlDbType.DateTime;
 
-			if(sqlSet!="")
-			{
-				sqlSet+= ",E_Date=@E_Date";
-			}
-			else
-			{
-				sqlSet=  "E_Date=@E_Date";
+				if(sqlSet!="")
+				{
+					sqlSet+= ",E_Date=@E_Date";
+				}
+				else
+				{
+					sqlSet=  "E_Date=@E_Date";
+				}
 			}
 			cmd.Parameters.AddWithValue("@IsNet",sp_rules_obj.IsNet);
 			cmd.Parameters["@IsNet"].SqlDbType=SqlDbType.Int;
@@ -921,16 +936,19 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlSet=  "Enabled=@Enabled";
 			}
             DateTime PostDate = sp_rules_obj.PostDate;
-			cmd.Parameters.AddWithValue("@PostDate",sp_rules_obj.PostDate);
-			cmd.Parameters["@PostDate"].SqlDbType=SqlDbType.DateTime;
+			if(sp_rules_obj.PostDate>new DateTime(1753,1,2))
+			{
+				cmd.Parameters.AddWithValue("@PostDate",sp_rules_obj.PostDate);
+				cmd.Parameters["@PostDate"].SqlDbType=SqlDbType.DateTime;
 
-			if(sqlSet!="")
-			{
-				sqlSet+= ",PostDate=@PostDate";
-			}
-			else
-			{
-				sqlSet=  "PostDate=@PostDate";
+				if(sqlSet!="")
+				{
+					sqlSet+= ",PostDate=@PostDate";
+				}
+				else
+				{
+					sqlSet=  "PostDate=@PostDate";
+				}
 			}
 			if(isRowlock)
 			{

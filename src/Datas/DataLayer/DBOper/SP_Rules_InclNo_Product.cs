@@ -156,12 +156,12 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
         }
 
         /// <summary>
-        /// Both fields are used only in the WHERE clause; _sqlSet stays empty here. Returns the
-        /// affected row count from sqlUpdate.
+        /// Both fields are used in the WHERE clause; with no other column to write, RulesID is set
+        /// to itself. Returns the affected row count from sqlUpdate.
         /// </summary>
         public static int Update(DataClasses.SP_Rules_InclNo_Product sp_rules_inclno_product_obj)
         {
-            string _sqlSet = "";
+            string _sqlSet = "RulesID=@RulesID";
             string _sqlWhere = "";
             SqlCommand _com = new SqlCommand();
 			_com.Parameters.AddWithValue("@RulesID", sp_rules_inclno_product_obj.RulesID);
@@ -196,7 +196,7 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
         /// </summary>
         public static int Update(DataClasses.SP_Rules_InclNo_Product sp_rules_inclno_product_obj, bool isRowlock)
         {
-            string _sqlSet = "";
+            string _sqlSet = "RulesID=@RulesID";
             string _sqlWhere = "";
             SqlCommand _com = new SqlCommand();
 			_com.Parameters.AddWithValue("@RulesID", sp_rules_inclno_product_obj.RulesID);
