@@ -275,6 +275,7 @@ namespace Selnotec.SalePromotion.RulesLogic
         /// <summary>
         /// Uses up the rule's thresholds, multiplied by the chosen largess count (at least 1),
         /// across the filtered products in order; b turns false if any quantity or money is left.
+        /// pros holds what is left of the cart: the covered products not used up, then the rest.
         /// </summary>
         internal static Return_Products_Check Products_Del_Use(SP_Rules rule, Product[] prolist, Product_Largess[] prolaList)
         {
@@ -318,6 +319,14 @@ namespace Selnotec.SalePromotion.RulesLogic
                         else
                         {
                             list[i] = product;
+                        }
+                    }
+                    // Products the rule does not cover are passed on untouched.
+                    foreach (Product product in prolist)
+                    {
+                        if (Array.IndexOf(check.pros, product) < 0)
+                        {
+                            list.Add(product);
                         }
                     }
                     check.pros = Products_ArrayToObj(list);

@@ -131,6 +131,7 @@ namespace Selnotec.SalePromotion.Tests
             ArrayList gifts = Groups(new Product_Largess[0], Picks((1, "G1", 1)));
 
             Assert.True(main.CheckSelected(new[] { Pro("AB100", 4, 10) }, member, "841,842", gifts).IsError);
+            Assert.True(main.CheckSelected(new[] { Pro("AB100", 2, 10), Pro("XY1", 1, 10) }, member, "841,843", gifts).IsError);
             ErrorInfo usedUp = main.CheckSelected(new[] { Pro("AB100", 3, 10) }, member, "841,842", gifts);
             Assert.False(usedUp.IsError);
             Assert.StartsWith("规则842错误", usedUp.StrErrorInfo);
