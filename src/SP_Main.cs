@@ -42,9 +42,7 @@ namespace Selnotec.SalePromotion
                 Product[] prolistIn, 
                 LoginInfo linfo)
         {
-            ErrorInfo Einfo = new ErrorInfo();
-            // Einfo here is never returned; the overload below builds its own result. A missing
-            // rule yields null and is reported there as code 91.
+            // A missing rule yields null and is reported by the overload below as code 91.
             SP_Rules rule = Sp_Rules.Select(RuelsID);
             return CheckSelect_Largess(rule, proLaListIn, prolistIn, linfo);
         }

@@ -107,7 +107,7 @@ namespace Selnotec.SalePromotion.RulesLogic
                     str = str + "'" + (product_Largess.ProductID ?? "").Replace("'", "''") + "',";
                 }
             }
-            catch (NullReferenceException e)
+            catch (NullReferenceException)
             {
                 throw new Exception("proLaList数组元素有空值!");
             }
@@ -134,7 +134,7 @@ namespace Selnotec.SalePromotion.RulesLogic
                     }
                 }
             }
-            catch (NullReferenceException e)
+            catch (NullReferenceException)
             {
                 throw new Exception("proLaList数组元素有空值!");
             }

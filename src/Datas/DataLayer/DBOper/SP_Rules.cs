@@ -173,7 +173,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlFields=  "Order_Value";
 				sqlValues=  "@Order_Value";
 			}
-            DateTime B_Date = sp_rules_obj.B_Date;
 			if(sp_rules_obj.B_Date>new DateTime(1753,1,2))
 			{
 				if(sqlFields!="")
@@ -187,7 +186,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 					sqlValues=  "@B_Date";
 				}
 			}
-            DateTime E_Date = sp_rules_obj.E_Date;
 			if(sp_rules_obj.E_Date>new DateTime(1753,1,2))
 			{
 				if(sqlFields!="")
@@ -261,7 +259,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlFields=  "Enabled";
 				sqlValues=  "@Enabled";
 			}
-            DateTime PostDate = sp_rules_obj.PostDate;
 			if(sp_rules_obj.PostDate>new DateTime(1753,1,2))
 			{
 				if(sqlFields!="")
@@ -394,7 +391,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlFields=  "Order_Value";
 				sqlValues=  "@Order_Value";
 			}
-            DateTime B_Date = sp_rules_obj.B_Date;
 			if(sp_rules_obj.B_Date>new DateTime(1753,1,2))
 			{
 				if(sqlFields!="")
@@ -408,7 +404,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 					sqlValues=  "@B_Date";
 				}
 			}
-            DateTime E_Date = sp_rules_obj.E_Date;
 			if(sp_rules_obj.E_Date>new DateTime(1753,1,2))
 			{
 				if(sqlFields!="")
@@ -482,7 +477,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 				sqlFields=  "Enabled";
 				sqlValues=  "@Enabled";
 			}
-            DateTime PostDate = sp_rules_obj.PostDate;
 			if(sp_rules_obj.PostDate>new DateTime(1753,1,2))
 			{
 				if(sqlFields!="")
@@ -621,7 +615,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			{
 				sqlSet=  "Order_Value=@Order_Value";
 			}
-            DateTime B_Date = sp_rules_obj.B_Date;
 			if(sp_rules_obj.B_Date>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@B_Date",sp_rules_obj.B_Date);
@@ -636,7 +629,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 					sqlSet=  "B_Date=@B_Date";
 				}
 			}
-            DateTime E_Date = sp_rules_obj.E_Date;
 			if(sp_rules_obj.E_Date>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@E_Date",sp_rules_obj.E_Date);
@@ -717,7 +709,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			{
 				sqlSet=  "Enabled=@Enabled";
 			}
-            DateTime PostDate = sp_rules_obj.PostDate;
 			if(sp_rules_obj.PostDate>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@PostDate",sp_rules_obj.PostDate);
@@ -839,7 +830,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			{
 				sqlSet=  "Order_Value=@Order_Value";
 			}
-            DateTime B_Date = sp_rules_obj.B_Date;
 			if(sp_rules_obj.B_Date>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@B_Date",sp_rules_obj.B_Date);
@@ -854,7 +844,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 					sqlSet=  "B_Date=@B_Date";
 				}
 			}
-            DateTime E_Date = sp_rules_obj.E_Date;
 			if(sp_rules_obj.E_Date>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@E_Date",sp_rules_obj.E_Date);
@@ -935,7 +924,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			{
 				sqlSet=  "Enabled=@Enabled";
 			}
-            DateTime PostDate = sp_rules_obj.PostDate;
 			if(sp_rules_obj.PostDate>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@PostDate",sp_rules_obj.PostDate);
@@ -1054,13 +1042,11 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			cmd.Parameters["@Discount"].SqlDbType=SqlDbType.Float;
 			cmd.Parameters.AddWithValue("@Order_Value",sp_rules_obj.Order_Value);
 			cmd.Parameters["@Order_Value"].SqlDbType=SqlDbType.Int;
-            DateTime B_Date = sp_rules_obj.B_Date;
 			if(sp_rules_obj.B_Date>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@B_Date",sp_rules_obj.B_Date);
 				cmd.Parameters["@B_Date"].SqlDbType=SqlDbType.DateTime;
 			}
-            DateTime E_Date = sp_rules_obj.E_Date;
 			if(sp_rules_obj.E_Date>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@E_Date",sp_rules_obj.E_Date);
@@ -1078,7 +1064,6 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			cmd.Parameters["@IsAllDiscount"].SqlDbType=SqlDbType.Int;
 			cmd.Parameters.AddWithValue("@Enabled",sp_rules_obj.Enabled);
 			cmd.Parameters["@Enabled"].SqlDbType=SqlDbType.Bit;
-            DateTime PostDate = sp_rules_obj.PostDate;
 			if(sp_rules_obj.PostDate>new DateTime(1753,1,2))
 			{
 				cmd.Parameters.AddWithValue("@PostDate",sp_rules_obj.PostDate);
