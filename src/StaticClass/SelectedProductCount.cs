@@ -45,15 +45,15 @@ namespace Selnotec.SalePromotion.StaticClass
                     int _qty = prolist[i].Qty - prolist[i].Desc_Qty;
                     switch (prolist[i].ProductAtt)
                     { 
-                        case 1:
+                        case Config.Product_Type_Natu:
                             this.P1_Money += _money;
                             this.P1_Qty += _qty;
                             break;
-                        case 2:
+                        case Config.Product_Type_Spec:
                             this.P2_Money += _money;
                             this.P2_Qty += _qty;
                             break;
-                        case 3:
+                        case Config.Product_Type_Larg:
                             this.P3_Money += _money;
                             this.P3_Qty += _qty;
                             break;
