@@ -456,7 +456,7 @@ namespace Selnotec.SalePromotion
                             if (rules[i] != null && rules[i].IsSPDesc == 1)
                             {
                                 Return_Products_Check check = Sp_Rules_Product.Products_Del_Use(rules[i], proTemp, proLargess);
-                                if (check.b)
+                                if (check.isOk)
                                 {
                                     proTemp = check.pros;
                                 }

@@ -21,22 +21,22 @@ namespace Selnotec.SalePromotion.RulesLogic
         /// </summary>
         internal static int getSelectLargessInt(Product_Largess[] prolaList, int RulesID)
         {
-            int _int = 0;
-            Datas.DataLayer.DataClasses.SP_Rules_Largess[] _objr = Select(RulesID);
-            if( _objr != null && prolaList != null)
+            int _count = 0;
+            Datas.DataLayer.DataClasses.SP_Rules_Largess[] _largess = Select(RulesID);
+            if( _largess != null && prolaList != null)
             {
                 bool IsExec = true;
                 for( int i=0;i<prolaList.Length && IsExec; i++)
                 {
-                    for( int j=0;j<_objr.Length;j++)
+                    for( int j=0;j<_largess.Length;j++)
                     {
                         // Guards Substring against a rule id longer than the gift line's id.
-                        if(prolaList[i].ProductID.Length >= _objr[j].ProductID.Length)
+                        if(prolaList[i].ProductID.Length >= _largess[j].ProductID.Length)
                         {
-                            if(_objr[j].GroupInt == prolaList[i].GroupInt && 
-                                _objr[j].ProductID.ToLower() == prolaList[i].ProductID.Substring(0,_objr[j].ProductID.Length).ToLower())
+                            if(_largess[j].GroupInt == prolaList[i].GroupInt && 
+                                _largess[j].ProductID.ToLower() == prolaList[i].ProductID.Substring(0,_largess[j].ProductID.Length).ToLower())
                             {
-                                _int = _objr[j].Qty > 0 ? prolaList[i].Qty / _objr[j].Qty : 0;
+                                _count = _largess[j].Qty > 0 ? prolaList[i].Qty / _largess[j].Qty : 0;
                                 IsExec = false;
                                 break;
                             }
@@ -44,7 +44,7 @@ namespace Selnotec.SalePromotion.RulesLogic
                     }
                 }
             }
-            return _int;
+            return _count;
         }
 
         internal static Product_Largess_Row[] Select(int RulesID)

@@ -15,15 +15,15 @@ namespace Selnotec.SalePromotion.RulesLogic
         /// </summary>
         internal static void ChangeClothesCode2ProductCode(ref Product[] prolist)
         {
-            string str = "";
+            string codeList = "";
             foreach (Product product in prolist)
             {
                 // Each ID is quoted and its single quotes doubled, building a list such as
                 // 'A1','B''2' for the lookup.
-                str = str + "'" + (product.ProductID ?? "").Replace("'", "''") + "',";
+                codeList = codeList + "'" + (product.ProductID ?? "").Replace("'", "''") + "',";
             }
-            str = str.TrimEnd(new char[] { ',', ' ' });
-            DataTable productCode = Select.GetProductCode(str);
+            codeList = codeList.TrimEnd(new char[] { ',', ' ' });
+            DataTable productCode = Select.GetProductCode(codeList);
             if ((productCode != null) && (productCode.Rows.Count != 0))
             {
                 for (int i = 0; i < prolist.Length; i++)
@@ -52,17 +52,17 @@ namespace Selnotec.SalePromotion.RulesLogic
             if (proListIn == null)
                 return null;
             Product[] proListOut = new Product[proListIn.Length];
-            string str = "";
+            string codeList = "";
             foreach (Product product in proListIn)
             {
                 // A null element ends the list here, so later products never enter the lookup
                 // string.
                 if (product == null)
                     break;
-                str = str + "'" + (product.ProductID ?? "").Replace("'", "''") + "',";
+                codeList = codeList + "'" + (product.ProductID ?? "").Replace("'", "''") + "',";
             }
-            str = str.TrimEnd(new char[] { ',', ' ' });
-            DataTable productCode = Select.GetProductCode(str);
+            codeList = codeList.TrimEnd(new char[] { ',', ' ' });
+            DataTable productCode = Select.GetProductCode(codeList);
             for (int i = 0; i < proListIn.Length; i++)
             {
                 if (proListIn[i] == null)
@@ -94,25 +94,25 @@ namespace Selnotec.SalePromotion.RulesLogic
             {
                 return null;
             }
-            Product_Largess[] product_LargessArray = new Product_Largess[proLaList.Length];
-            string str = "";
+            Product_Largess[] proLaListOut = new Product_Largess[proLaList.Length];
+            string codeList = "";
             try
             {
-                foreach (Product_Largess product_Largess in proLaList)
+                foreach (Product_Largess largess in proLaList)
                 {
-                    if (product_Largess == null)
+                    if (largess == null)
                     {
                         break;
                     }
-                    str = str + "'" + (product_Largess.ProductID ?? "").Replace("'", "''") + "',";
+                    codeList = codeList + "'" + (largess.ProductID ?? "").Replace("'", "''") + "',";
                 }
             }
             catch (NullReferenceException)
             {
                 throw new Exception("proLaList数组元素有空值!");
             }
-            str = str.TrimEnd(new char[] { ',', ' ' });
-            DataTable productCode = Select.GetProductCode(str);
+            codeList = codeList.TrimEnd(new char[] { ',', ' ' });
+            DataTable productCode = Select.GetProductCode(codeList);
             try
             {
                 for (int j = 0; j < proLaList.Length; j++)
@@ -121,13 +121,13 @@ namespace Selnotec.SalePromotion.RulesLogic
                     {
                         break;
                     }
-                    product_LargessArray[j] = (Product_Largess)proLaList[j].Clone();
+                    proLaListOut[j] = (Product_Largess)proLaList[j].Clone();
                     for (int i = 0; i < productCode.Rows.Count; i++)
                     {
-                        if (productCode.Rows[i]["ClothesCode"].ToString() == product_LargessArray[j].ProductID)
+                        if (productCode.Rows[i]["ClothesCode"].ToString() == proLaListOut[j].ProductID)
                         {
-                            product_LargessArray[j].ProductID = productCode.Rows[i]["ProductCode"].ToString();
-                            product_LargessArray[j].ProductCode = productCode.Rows[i]["ProductCode"].ToString();
+                            proLaListOut[j].ProductID = productCode.Rows[i]["ProductCode"].ToString();
+                            proLaListOut[j].ProductCode = productCode.Rows[i]["ProductCode"].ToString();
                             productCode.Rows.RemoveAt(i);
                             break;
                         }
@@ -138,7 +138,7 @@ namespace Selnotec.SalePromotion.RulesLogic
             {
                 throw new Exception("proLaList数组元素有空值!");
             }
-            return product_LargessArray;
+            return proLaListOut;
         }
 
         internal static bool Products_Check_Inno(Product[] prolist, SP_Rules_Incl_Product[] inpros, SP_Rules_InclNo_Product[] innopros)
@@ -148,45 +148,40 @@ namespace Selnotec.SalePromotion.RulesLogic
 
         internal static bool Products_Check_Inno(Product[] prolist, SP_Rules_Incl_Product[] inpros, SP_Rules_InclNo_Product[] innopros, int LagInt)
         {
-            bool flag = false;
+            bool isCheck = false;
             if ((inpros != null) && (inpros.Length > 0))
             {
                 // Any supplied multiplier is overridden here, so the threshold is never scaled
                 // when include rules exist.
                 LagInt = 1;
-                Product[] productArray = Products_Del_Inno(prolist, inpros, innopros);
+                Product[] inclProducts = Products_Del_Inno(prolist, inpros, innopros);
                 ArrayList list = new ArrayList();
                 for (int j = 0; j < inpros.Length; j++)
                 {
-                    SP_Rules_Incl_Product[] product2Array1 = new SP_Rules_Incl_Product[1];
-                    product2Array1[0] = inpros[j];
                     // Each include rule gets its own filtered list, so each rule's thresholds are
                     // checked against only its matching products.
-                    Product[] items = Products_Del_Inno(productArray, product2Array1, null);
-                    list.Add(items);
+                    list.Add(Products_Del_Inno(inclProducts, new SP_Rules_Incl_Product[] { inpros[j] }, null));
                 }
                 // IsAnd on the first rule decides the mode for all: 0 means any one rule meeting
                 // both money and quantity passes.
                 if (inpros[0].IsAnd == 0)
                 {
-                    for (int i = 0; i < inpros.Length; i = i + 1)
+                    for (int i = 0; i < inpros.Length; i++)
                     {
-                        Product[] productArray3 = (Product[])list[i];
-                        SelectedProductCount count = new SelectedProductCount(productArray3);
+                        SelectedProductCount count = new SelectedProductCount((Product[])list[i]);
                         if ((count.P1_Money >= inpros[i].F_Money) && (count.P1_Qty >= inpros[i].F_Qty))
                         {
                             return true;
                         }
                     }
-                    return flag;
+                    return isCheck;
                 }
-                flag = true;
+                isCheck = true;
                 for (int k = 0; k < inpros.Length; k++)
                 {
-                    Product[] productArray2 = (Product[])list[k];
-                    SelectedProductCount count2 = new SelectedProductCount(productArray2);
+                    SelectedProductCount count = new SelectedProductCount((Product[])list[k]);
                     // In the AND mode a rule fails when either money or quantity falls short.
-                    if ((count2.P1_Money < (inpros[k].F_Money * LagInt)) || (count2.P1_Qty < (inpros[k].F_Qty * LagInt)))
+                    if ((count.P1_Money < (inpros[k].F_Money * LagInt)) || (count.P1_Qty < (inpros[k].F_Qty * LagInt)))
                     {
                         return false;
                     }
@@ -197,7 +192,7 @@ namespace Selnotec.SalePromotion.RulesLogic
                 // With no include rules every cart qualifies.
                 return true;
             }
-            return flag;
+            return isCheck;
         }
 
         /// <summary>
@@ -209,7 +204,7 @@ namespace Selnotec.SalePromotion.RulesLogic
             if ((al != null) && (al.Count > 0))
             {
                 productArray = new Product[al.Count];
-                for (int i = 0; i < al.Count; i = i + 1)
+                for (int i = 0; i < al.Count; i++)
                 {
                     productArray[i] = (Product)al[i];
                 }
@@ -224,22 +219,21 @@ namespace Selnotec.SalePromotion.RulesLogic
         /// </summary>
         internal static Product[] Products_Del_Inno(Product[] prolist, SP_Rules_Incl_Product[] inpros, SP_Rules_InclNo_Product[] innopros)
         {
-            int num2;
             ArrayList list = Products_ObjToArray(prolist);
             if ((innopros != null) && (innopros.Length > 0))
             {
-                for (int num = 0; num < innopros.Length; num = num + 1)
+                for (int i = 0; i < innopros.Length; i++)
                 {
-                    for (num2 = 0; num2 < list.Count; num2 = num2 + 1)
+                    for (int j = 0; j < list.Count; j++)
                     {
-                        Product product = (Product)list[num2];
-                        if (product.ProductID.Length >= innopros[num].ProductID.Length)
+                        Product product = (Product)list[j];
+                        if (product.ProductID.Length >= innopros[i].ProductID.Length)
                         {
-                            if (innopros[num].ProductID.ToLower() == product.ProductID.Substring(0, innopros[num].ProductID.Length).ToLower())
+                            if (innopros[i].ProductID.ToLower() == product.ProductID.Substring(0, innopros[i].ProductID.Length).ToLower())
                             {
-                                list.RemoveAt(num2);
+                                list.RemoveAt(j);
                                 // Step back so the item shifted into this index is still checked.
-                                num2--;
+                                j--;
                             }
                         }
                     }
@@ -247,22 +241,22 @@ namespace Selnotec.SalePromotion.RulesLogic
             }
             if ((inpros != null) && (inpros.Length > 0))
             {
-                for (int i = 0; i < list.Count; i = i + 1)
+                for (int i = 0; i < list.Count; i++)
                 {
-                    Product product2 = (Product)list[i];
-                    bool flag = false;
-                    for (num2 = 0; num2 < inpros.Length; num2 = num2 + 1)
+                    Product product = (Product)list[i];
+                    bool isIncluded = false;
+                    for (int j = 0; j < inpros.Length; j++)
                     {
-                        if (product2.ProductID.Length >= inpros[num2].ProductID.Length)
+                        if (product.ProductID.Length >= inpros[j].ProductID.Length)
                         {
-                            if (inpros[num2].ProductID.ToLower() == product2.ProductID.Substring(0, inpros[num2].ProductID.Length).ToLower())
+                            if (inpros[j].ProductID.ToLower() == product.ProductID.Substring(0, inpros[j].ProductID.Length).ToLower())
                             {
-                                flag = true;
+                                isIncluded = true;
                                 break;
                             }
                         }
                     }
-                    if (!flag)
+                    if (!isIncluded)
                     {
                         list.RemoveAt(i);
                         i--;
@@ -274,22 +268,23 @@ namespace Selnotec.SalePromotion.RulesLogic
 
         /// <summary>
         /// Uses up the rule's thresholds, multiplied by the chosen largess count (at least 1),
-        /// across the filtered products in order; b turns false if any quantity or money is left.
-        /// pros holds what is left of the cart: the covered products not used up, then the rest.
+        /// across the filtered products in order; isOk turns false if any quantity or money is
+        /// left. pros holds what is left of the cart: the covered products not used up, then the
+        /// rest.
         /// </summary>
         internal static Return_Products_Check Products_Del_Use(SP_Rules rule, Product[] prolist, Product_Largess[] prolaList)
         {
             Return_Products_Check check = new Return_Products_Check();
             if ((rule != null) && (prolist != null))
             {
-                int num = SP_Rules_Largess.getSelectLargessInt(prolaList, rule.RulesID);
-                if (num <= 0)
+                int largessCount = SP_Rules_Largess.getSelectLargessInt(prolaList, rule.RulesID);
+                if (largessCount <= 0)
                 {
-                    num = 1;
+                    largessCount = 1;
                 }
                 // E.g. F_Qty 2 with a count of 3 means 6 units must be used up.
-                int curQty = rule.F_Qty * num;
-                float curMoney = rule.F_Money * num;
+                int curQty = rule.F_Qty * largessCount;
+                float curMoney = rule.F_Money * largessCount;
                 SP_Rules_Incl_Product[] inpros = Select_In_ReObj(rule.RulesID);
                 SP_Rules_InclNo_Product[] innopros = Select_InNo_ReObj(rule.RulesID);
                 check.pros = Products_Del_Inno(prolist, inpros, innopros);
@@ -298,7 +293,7 @@ namespace Selnotec.SalePromotion.RulesLogic
                     ArrayList list = Products_ObjToArray(check.pros);
                     // Stops as soon as both quantity and money are used up, leaving later products
                     // untouched.
-                    for (int i = 0; (i < list.Count) && ((curQty > 0) || (curMoney > 0f)); i = i + 1)
+                    for (int i = 0; (i < list.Count) && ((curQty > 0) || (curMoney > 0f)); i++)
                     {
                         Product product = (Product)list[i];
                         if (curQty > 0)
@@ -333,7 +328,7 @@ namespace Selnotec.SalePromotion.RulesLogic
                 }
                 if ((curQty > 0) || (curMoney > 0f))
                 {
-                    check.b = false;
+                    check.isOk = false;
                 }
             }
             return check;
@@ -344,7 +339,7 @@ namespace Selnotec.SalePromotion.RulesLogic
             ArrayList list = new ArrayList();
             if ((prolist != null) && (prolist.Length > 0))
             {
-                for (int i = 0; i < prolist.Length; i = i + 1)
+                for (int i = 0; i < prolist.Length; i++)
                 {
                     list.Add(prolist[i]);
                 }
@@ -372,7 +367,7 @@ namespace Selnotec.SalePromotion.RulesLogic
             if ((table != null) && (table.Rows.Count > 0))
             {
                 product_InclArray = new SP_Rules_Incl_Product[table.Rows.Count];
-                for (int i = 0; i < table.Rows.Count; i = i + 1)
+                for (int i = 0; i < table.Rows.Count; i++)
                 {
                     product_InclArray[i] = new SP_Rules_Incl_Product(table.Rows[i]);
                 }
@@ -393,7 +388,7 @@ namespace Selnotec.SalePromotion.RulesLogic
             if ((table != null) && (table.Rows.Count > 0))
             {
                 product_InclNoArray = new SP_Rules_InclNo_Product[table.Rows.Count];
-                for (int i = 0; i < table.Rows.Count; i = i + 1)
+                for (int i = 0; i < table.Rows.Count; i++)
                 {
                     product_InclNoArray[i] = new SP_Rules_InclNo_Product(table.Rows[i]);
                 }
