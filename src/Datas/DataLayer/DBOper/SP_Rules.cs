@@ -14,32 +14,32 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 
         public static System.Data.DataTable Select_(string TableName,string PKName,string Fields,string sqlWhere,string sqlSort,int IndexPage,int PageSize,ref int RecordCount)
         {
-			Pagination_Currency c=new Pagination_Currency();
-			c.TableName=TableName;
-			c.Fields=Fields;
-			c.PKName=PKName;
-			c.sqlWhere=sqlWhere;
-			c.sqlSort=sqlSort;
-			c.IndexPage=IndexPage;
-			c.PageSize=PageSize;
-			c.RecordCount=RecordCount;
-			System.Data.DataTable dtbl=Exec.Pagination_Currencys(c);
-			RecordCount=c.RecordCount;
+			Pagination_Currency pagination=new Pagination_Currency();
+			pagination.TableName=TableName;
+			pagination.Fields=Fields;
+			pagination.PKName=PKName;
+			pagination.sqlWhere=sqlWhere;
+			pagination.sqlSort=sqlSort;
+			pagination.IndexPage=IndexPage;
+			pagination.PageSize=PageSize;
+			pagination.RecordCount=RecordCount;
+			System.Data.DataTable dtbl=Exec.Pagination_Currencys(pagination);
+			RecordCount=pagination.RecordCount;
 			return dtbl;
         }
         public static System.Data.DataTable Select_(string PKName,string Fields,string sqlWhere,string sqlSort,int IndexPage,int PageSize,ref int RecordCount)
         {
-			Pagination_Currency c=new Pagination_Currency();
-			c.TableName="SP_Rules";
-			c.Fields=Fields;
-			c.PKName=PKName;
-			c.sqlWhere=sqlWhere;
-			c.sqlSort=sqlSort;
-			c.IndexPage=IndexPage;
-			c.PageSize=PageSize;
-			c.RecordCount=RecordCount;
-			System.Data.DataTable dtbl=Exec.Pagination_Currencys(c);
-			RecordCount=c.RecordCount;
+			Pagination_Currency pagination=new Pagination_Currency();
+			pagination.TableName="SP_Rules";
+			pagination.Fields=Fields;
+			pagination.PKName=PKName;
+			pagination.sqlWhere=sqlWhere;
+			pagination.sqlSort=sqlSort;
+			pagination.IndexPage=IndexPage;
+			pagination.PageSize=PageSize;
+			pagination.RecordCount=RecordCount;
+			System.Data.DataTable dtbl=Exec.Pagination_Currencys(pagination);
+			RecordCount=pagination.RecordCount;
 			return dtbl;
         }
         public static System.Data.DataTable Select_(string sqlWhere,string sqlSort,int IndexPage,int PageSize,ref int RecordCount)
@@ -62,8 +62,8 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			{
 				sql+= " Order by "+Sort;
 			}
-			Selnotec.PMethod.Sql.SqlConn ql=new Selnotec.PMethod.Sql.SqlConn(Selnotec.SalePromotion.Config.getDBString());
-			dt=ql.sqlExecute(sql);
+			Selnotec.PMethod.Sql.SqlConn sqlconn=new Selnotec.PMethod.Sql.SqlConn(Selnotec.SalePromotion.Config.getDBString());
+			dt=sqlconn.sqlExecute(sql);
 			return dt;
         }
         public static System.Data.DataTable Select(string sqlWhere)
@@ -282,8 +282,8 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 
             try
             {
-                SqlConn ql = new SqlConn(Config.getDBString());
-				ql.sqlUpdate(cmd);
+                SqlConn sqlconn = new SqlConn(Config.getDBString());
+				sqlconn.sqlUpdate(cmd);
             }
             catch
             {
@@ -500,8 +500,8 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 
             try
             {
-                SqlConn ql = new SqlConn(Config.getDBString());
-				ql.sqlUpdate(cmd);
+                SqlConn sqlconn = new SqlConn(Config.getDBString());
+				sqlconn.sqlUpdate(cmd);
             }
             catch
             {

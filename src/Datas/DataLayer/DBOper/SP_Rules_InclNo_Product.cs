@@ -163,9 +163,9 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
         {
             string _sqlSet = "RulesID=@RulesID";
             string _sqlWhere = "";
-            SqlCommand _com = new SqlCommand();
-			_com.Parameters.AddWithValue("@RulesID", sp_rules_inclno_product_obj.RulesID);
-			_com.Parameters["@RulesID"].SqlDbType = SqlDbType.Int;
+            SqlCommand _cmd = new SqlCommand();
+			_cmd.Parameters.AddWithValue("@RulesID", sp_rules_inclno_product_obj.RulesID);
+			_cmd.Parameters["@RulesID"].SqlDbType = SqlDbType.Int;
             if (_sqlWhere != "")
             {
                 _sqlWhere += " and RulesID=@RulesID";
@@ -176,8 +176,8 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
             }
 			if (sp_rules_inclno_product_obj.ProductID != null)
 			{
-				_com.Parameters.AddWithValue("@ProductID", sp_rules_inclno_product_obj.ProductID);
-				_com.Parameters["@ProductID"].SqlDbType = SqlDbType.NVarChar;
+				_cmd.Parameters.AddWithValue("@ProductID", sp_rules_inclno_product_obj.ProductID);
+				_cmd.Parameters["@ProductID"].SqlDbType = SqlDbType.NVarChar;
 				if (_sqlWhere != "")
 				{
 					_sqlWhere += " and ProductID=@ProductID";
@@ -187,9 +187,9 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 					_sqlWhere += "ProductID=@ProductID";
 				}
 			}
-			_com.CommandText = "Update SP_Rules_InclNo_Product Set " + _sqlSet + " Where " + _sqlWhere;
+			_cmd.CommandText = "Update SP_Rules_InclNo_Product Set " + _sqlSet + " Where " + _sqlWhere;
             SqlConn conn = new SqlConn(Config.getDBString());
-            return conn.sqlUpdate(_com);
+            return conn.sqlUpdate(_cmd);
         }
         /// <summary>
         /// Same as Update, with an optional rowlock hint.
@@ -198,9 +198,9 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
         {
             string _sqlSet = "RulesID=@RulesID";
             string _sqlWhere = "";
-            SqlCommand _com = new SqlCommand();
-			_com.Parameters.AddWithValue("@RulesID", sp_rules_inclno_product_obj.RulesID);
-			_com.Parameters["@RulesID"].SqlDbType = SqlDbType.Int;
+            SqlCommand _cmd = new SqlCommand();
+			_cmd.Parameters.AddWithValue("@RulesID", sp_rules_inclno_product_obj.RulesID);
+			_cmd.Parameters["@RulesID"].SqlDbType = SqlDbType.Int;
             if (_sqlWhere != "")
             {
                 _sqlWhere += " and RulesID=@RulesID";
@@ -211,8 +211,8 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
             }
 			if (sp_rules_inclno_product_obj.ProductID != null)
 			{
-				_com.Parameters.AddWithValue("@ProductID", sp_rules_inclno_product_obj.ProductID);
-				_com.Parameters["@ProductID"].SqlDbType = SqlDbType.NVarChar;
+				_cmd.Parameters.AddWithValue("@ProductID", sp_rules_inclno_product_obj.ProductID);
+				_cmd.Parameters["@ProductID"].SqlDbType = SqlDbType.NVarChar;
 				if (_sqlWhere != "")
 				{
 					_sqlWhere += " and ProductID=@ProductID";
@@ -224,14 +224,14 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 			}
 			if (isRowlock == true)
             {
-                _com.CommandText = "Update SP_Rules_InclNo_Product With(rowlock) Set " + _sqlSet + " Where " + _sqlWhere;
+                _cmd.CommandText = "Update SP_Rules_InclNo_Product With(rowlock) Set " + _sqlSet + " Where " + _sqlWhere;
             }
             else
             {
-                _com.CommandText = "Update SP_Rules_InclNo_Product Set " + _sqlSet + " Where " + _sqlWhere;
+                _cmd.CommandText = "Update SP_Rules_InclNo_Product Set " + _sqlSet + " Where " + _sqlWhere;
             }
             SqlConn conn = new SqlConn(Config.getDBString());
-            return conn.sqlUpdate(_com);
+            return conn.sqlUpdate(_cmd);
         }
         /// <summary>
         /// Both fragments are copied into the SQL text as given.

@@ -83,116 +83,116 @@ namespace Selnotec.SalePromotion.Datas.DataLayer.DBOper
 		#region Insert
 		public static bool Insert(DataClasses.SP_Rules_Incl_Product sp_rules_incl_product_obj)
 		{
-			bool b=true;
+			bool isok=true;
 			string cmdText="Insert Into SP_Rules_Incl_Product ";
-			string part1="";
-			string part2="";
-			if(part1 != ""){
-				part1=part1+",RulesID";
-				part2=part2+",@RulesID";
+			string sqlFields="";
+			string sqlValues="";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",RulesID";
+				sqlValues=sqlValues+",@RulesID";
 			}else{
-				part1="RulesID";
-				part2="@RulesID";
+				sqlFields="RulesID";
+				sqlValues="@RulesID";
 			}
 			if(sp_rules_incl_product_obj.ProductID != null){
-				if(part1 != ""){
-					part1=part1+",ProductID";
-					part2=part2+",@ProductID";
+				if(sqlFields != ""){
+					sqlFields=sqlFields+",ProductID";
+					sqlValues=sqlValues+",@ProductID";
 				}else{
-					part1="ProductID";
-					part2="@ProductID";
+					sqlFields="ProductID";
+					sqlValues="@ProductID";
 				}
 			}
-			if(part1 != ""){
-				part1=part1+",F_Money";
-				part2=part2+",@F_Money";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",F_Money";
+				sqlValues=sqlValues+",@F_Money";
 			}else{
-				part1="F_Money";
-				part2="@F_Money";
+				sqlFields="F_Money";
+				sqlValues="@F_Money";
 			}
-			if(part1 != ""){
-				part1=part1+",F_Qty";
-				part2=part2+",@F_Qty";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",F_Qty";
+				sqlValues=sqlValues+",@F_Qty";
 			}else{
-				part1="F_Qty";
-				part2="@F_Qty";
+				sqlFields="F_Qty";
+				sqlValues="@F_Qty";
 			}
-			if(part1 != ""){
-				part1=part1+",IsAnd";
-				part2=part2+",@IsAnd";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",IsAnd";
+				sqlValues=sqlValues+",@IsAnd";
 			}else{
-				part1="IsAnd";
-				part2="@IsAnd";
+				sqlFields="IsAnd";
+				sqlValues="@IsAnd";
 			}
-			cmdText=cmdText+" ("+part1+")";
-			cmdText=cmdText+" Values ("+part2+")";
+			cmdText=cmdText+" ("+sqlFields+")";
+			cmdText=cmdText+" Values ("+sqlValues+")";
 			SqlCommand cmd=new SqlCommand(cmdText);
 			cmd=ParameterElse(cmd,sp_rules_incl_product_obj);
 			try{
 				new SqlConn(Config.getDBString()).sqlUpdate(cmd);
 			}catch{
-				b=false;
+				isok=false;
 			}
         
-			return b;
+			return isok;
 		}
 		public static bool Insert(DataClasses.SP_Rules_Incl_Product sp_rules_incl_product_obj, bool isRowlock)
 		{
-			bool b=true;
+			bool isok=true;
 			string cmdText="Insert Into SP_Rules_Incl_Product ";
 			if(isRowlock){
 				cmdText=cmdText+" WITH (ROWLOCK)";
 			}
-			string part1="";
-			string part2="";
-			if(part1 != ""){
-				part1=part1+",RulesID";
-				part2=part2+",@RulesID";
+			string sqlFields="";
+			string sqlValues="";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",RulesID";
+				sqlValues=sqlValues+",@RulesID";
 			}else{
-				part1="RulesID";
-				part2="@RulesID";
+				sqlFields="RulesID";
+				sqlValues="@RulesID";
 			}
 			if(sp_rules_incl_product_obj.ProductID != null){
-				if(part1 != ""){
-					part1=part1+",ProductID";
-					part2=part2+",@ProductID";
+				if(sqlFields != ""){
+					sqlFields=sqlFields+",ProductID";
+					sqlValues=sqlValues+",@ProductID";
 				}else{
-					part1="ProductID";
-					part2="@ProductID";
+					sqlFields="ProductID";
+					sqlValues="@ProductID";
 				}
 			}
-			if(part1 != ""){
-				part1=part1+",F_Money";
-				part2=part2+",@F_Money";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",F_Money";
+				sqlValues=sqlValues+",@F_Money";
 			}else{
-				part1="F_Money";
-				part2="@F_Money";
+				sqlFields="F_Money";
+				sqlValues="@F_Money";
 			}
-			if(part1 != ""){
-				part1=part1+",F_Qty";
-				part2=part2+",@F_Qty";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",F_Qty";
+				sqlValues=sqlValues+",@F_Qty";
 			}else{
-				part1="F_Qty";
-				part2="@F_Qty";
+				sqlFields="F_Qty";
+				sqlValues="@F_Qty";
 			}
-			if(part1 != ""){
-				part1=part1+",IsAnd";
-				part2=part2+",@IsAnd";
+			if(sqlFields != ""){
+				sqlFields=sqlFields+",IsAnd";
+				sqlValues=sqlValues+",@IsAnd";
 			}else{
-				part1="IsAnd";
-				part2="@IsAnd";
+				sqlFields="IsAnd";
+				sqlValues="@IsAnd";
 			}
-			cmdText=cmdText+" ("+part1+")";
-			cmdText=cmdText+" Values ("+part2+")";
+			cmdText=cmdText+" ("+sqlFields+")";
+			cmdText=cmdText+" Values ("+sqlValues+")";
 			SqlCommand cmd=new SqlCommand(cmdText);
 			cmd=ParameterElse(cmd,sp_rules_incl_product_obj);
 			try{
 				new SqlConn(Config.getDBString()).sqlUpdate(cmd);
 			}catch{
-				b=false;
+				isok=false;
 			}
         
-			return b;
+			return isok;
 		}
 		#endregion
 
