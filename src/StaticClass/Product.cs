@@ -56,12 +56,12 @@ namespace Selnotec.SalePromotion.StaticClass
         {
             // Line total is Qty times Price, narrowed to float; for example Qty 3 at Price 19.9
             // gives about 59.7.
-            float a = Convert.ToSingle(Qty * Price);
+            float all = Convert.ToSingle(Qty * Price);
             // The discount is capped so the recorded total never exceeds the line total; with 59.7
             // total, 50 already recorded and 20 asked, only 9.7 is granted.
-            if ((a) < (Money + Desc_Money))
+            if ((all) < (Money + Desc_Money))
             {
-                Money = a - Desc_Money;
+                Money = all - Desc_Money;
             }
             // The return value is the amount actually granted, which may be less than asked, or
             // negative if Desc_Money already exceeds the line total.
@@ -92,14 +92,14 @@ namespace Selnotec.SalePromotion.StaticClass
         public object Clone()
         {
             // ProductCode is not copied, so a clone carries a null ProductCode.
-            Product a = new Product();
-            a.Desc_Money = this.Desc_Money;
-            a.Desc_Qty = this.Desc_Qty;
-            a.Price = this.Price;
-            a.ProductAtt = this.ProductAtt;
-            a.ProductID = this.ProductID;
-            a.Qty = this.Qty;
-            return a;
+            Product product = new Product();
+            product.Desc_Money = this.Desc_Money;
+            product.Desc_Qty = this.Desc_Qty;
+            product.Price = this.Price;
+            product.ProductAtt = this.ProductAtt;
+            product.ProductID = this.ProductID;
+            product.Qty = this.Qty;
+            return product;
         }
         /// <summary>
         /// 判断是否该商品可以删除
@@ -107,15 +107,15 @@ namespace Selnotec.SalePromotion.StaticClass
         /// <returns></returns>
         internal bool isDel()
         {
-            bool a = false;
+            bool isUsed = false;
             float all = Convert.ToSingle(Qty * Price);
             // A product counts as used up once either the money discount covers its whole line
             // total or the discounted count reaches its quantity.
             if ((Desc_Money >= all) || (Desc_Qty >= Qty))
             {
-                a = true;
+                isUsed = true;
             }
-            return a;
+            return isUsed;
         }
     }
 }
