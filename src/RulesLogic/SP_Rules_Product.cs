@@ -362,17 +362,17 @@ namespace Selnotec.SalePromotion.RulesLogic
 
         internal static SP_Rules_Incl_Product[] Select_In_ReObj(int RulesID)
         {
-            SP_Rules_Incl_Product[] product_InclArray = null;
+            SP_Rules_Incl_Product[] inpros = null;
             DataTable table = Select_In_V3_1(RulesID);
             if ((table != null) && (table.Rows.Count > 0))
             {
-                product_InclArray = new SP_Rules_Incl_Product[table.Rows.Count];
+                inpros = new SP_Rules_Incl_Product[table.Rows.Count];
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
-                    product_InclArray[i] = new SP_Rules_Incl_Product(table.Rows[i]);
+                    inpros[i] = new SP_Rules_Incl_Product(table.Rows[i]);
                 }
             }
-            return product_InclArray;
+            return inpros;
         }
 
         internal static DataTable Select_InNo(int RulesID)
@@ -383,17 +383,17 @@ namespace Selnotec.SalePromotion.RulesLogic
 
         internal static SP_Rules_InclNo_Product[] Select_InNo_ReObj(int RulesID)
         {
-            SP_Rules_InclNo_Product[] product_InclNoArray = null;
+            SP_Rules_InclNo_Product[] innopros = null;
             DataTable table = Select_InNo(RulesID);
             if ((table != null) && (table.Rows.Count > 0))
             {
-                product_InclNoArray = new SP_Rules_InclNo_Product[table.Rows.Count];
+                innopros = new SP_Rules_InclNo_Product[table.Rows.Count];
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
-                    product_InclNoArray[i] = new SP_Rules_InclNo_Product(table.Rows[i]);
+                    innopros[i] = new SP_Rules_InclNo_Product(table.Rows[i]);
                 }
             }
-            return product_InclNoArray;
+            return innopros;
         }
     }
 }
